@@ -106,7 +106,8 @@ public class InGameManager : MonoBehaviour {
 
     public void OnMusicVolumeChange() {
         float temp = sldMusicVolume.value;
-        // Music is set on the source directly because nothing re-reads musicVolume during play.
+        // Stored in musicVolume too: OnClickSetting and GameOverManager.Start read it back.
+        musicVolume = temp;
         backgroundMusic.volume = temp;
         PlayerPrefs.SetFloat("musicVolume", temp);
     }
