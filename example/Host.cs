@@ -170,7 +170,7 @@ public static class Host {
         clouds.cloud4 = NewSprite("Cloud 4");
 
         // Above the top edge; enemy spawners are turned to face down.
-        for (int x = -6; x <= 6; x += 3) {
+        for (float x = -7; x <= 7; x += 3.5f) {
             var spawn = AddChild(null, "Enemy Spawn", x, 6).AddComponent<EnemySpawn>();
             spawn.transform.rotation = Quaternion.Euler(0, 0, 180);
             spawn.smallEnemy = small;
