@@ -188,12 +188,10 @@ public class GameTests {
         var cloud = All<CloudController>().First(c => c.transform.position.x == spawn.transform.position.x);
         Assert.InRange(LastHeight(cloud), -5.5f, -5.5f + cloud.speed * Step);
         // Enough clouds that every band of the sprite rule is met.
-        for (int i = 0; i < 200; i++) {
-            Object.Instantiate(spawn.cloud, new Vector3(0, 100, 0), Quaternion.identity);
-        }
+        var clouds = Enumerable.Range(0, 200).Select(i => (GameObject)Object.Instantiate(spawn.cloud, new Vector3(0, 100, 0), Quaternion.identity)).ToList();
         PlayerLoop.Run(Step);
         Sprite[] sprites = { cloud.cloud1, cloud.cloud2, cloud.cloud3, cloud.cloud4 };
-        Assert.All(All<CloudController>(), c => Assert.Same(sprites[System.Math.Min(3, (int)(c.thresold / 2.5f))], c.GetComponent<SpriteRenderer>().sprite));
+        Assert.All(clouds.Select(o => o.GetComponent<CloudController>()), c => Assert.Same(sprites[System.Math.Min(3, (int)(c.thresold / 2.5f))], c.GetComponent<SpriteRenderer>().sprite));
     }
 
     [Fact]
