@@ -95,14 +95,18 @@ public class GameOverManager : MonoBehaviour {
 
     public void OnClickReplay() {
         bannerView.Hide();
-        // Stops a pending or retrying interstitial before leaving the scene.
+        // Stops a pending or retrying interstitial and releases both ads before leaving the scene.
         CancelInvoke("ShowInterstitial");
+        bannerView.Destroy();
+        interstitial.Destroy();
         Application.LoadLevel("InGame");
     }
 
     public void OnClickMenu() {
         bannerView.Hide();
         CancelInvoke("ShowInterstitial");
+        bannerView.Destroy();
+        interstitial.Destroy();
         Application.LoadLevel("Menu");
     }
 

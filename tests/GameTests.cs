@@ -285,7 +285,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void GameOverShowsTheAdsAndLeavingHidesTheBanner() {
+    public void GameOverShowsTheAdsAndLeavingReleasesThem() {
         TextWriter console = System.Console.Out;
         var log = new StringWriter();
         System.Console.SetOut(log);
@@ -299,7 +299,7 @@ public class GameTests {
             foreach (var (button, scene) in new[] { ("Replay", "InGame"), ("Menu", "Menu") }) {
                 Host.Start("GameOver");
                 Play("click " + button);
-                Assert.EndsWith("Banner YOUR_BANNER_AD_UNIT_ID hidden\n", log.ToString());
+                Assert.EndsWith("Banner YOUR_BANNER_AD_UNIT_ID hidden\nBanner YOUR_BANNER_AD_UNIT_ID destroyed\nInterstitial YOUR_INTERSTITIAL_AD_UNIT_ID destroyed\n", log.ToString());
                 Assert.Equal(scene, PlayerLoop.Scene);
             }
         } finally {

@@ -77,6 +77,11 @@ namespace GoogleMobileAds.Api
         {
             Debug.Log("Banner " + adUnitId + " hidden");
         }
+
+        public void Destroy()
+        {
+            Debug.Log("Banner " + adUnitId + " destroyed");
+        }
     }
 
     public class InterstitialAd
@@ -103,6 +108,11 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             Debug.Log("Interstitial " + adUnitId + " shown");
+        }
+
+        public void Destroy()
+        {
+            Debug.Log("Interstitial " + adUnitId + " destroyed");
         }
     }
 }
