@@ -105,10 +105,10 @@ public class InGameManager : MonoBehaviour {
     }
 
     public void OnMusicVolumeChange() {
-        float temp = sldMusicVolume.value;
+        float volume = sldMusicVolume.value;
         // Stored in musicVolume too: OnClickSetting and GameOverManager.Start read it back.
-        musicVolume = temp;
-        backgroundMusic.volume = temp;
-        PlayerPrefs.SetFloat("musicVolume", temp);
+        musicVolume = volume;
+        backgroundMusic.volume = volume;
+        PlayerPrefs.SetFloat("musicVolume", volume);
     }
 }
